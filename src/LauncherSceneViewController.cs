@@ -47,6 +47,7 @@ namespace com.jalnevo.zombieiomadness
 
         void Start()
         {
+            coro = Arttir(); StartCoroutine(coro);
         }
 
         void PlayButtonClickHandler()

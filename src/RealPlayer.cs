@@ -379,7 +379,7 @@ namespace com.jalnevo.zombieiomadness
                 foreach (ISubscriber subscriber in subscribers)
                 {
                     string str = killerID != -1 ? PhotonPlayer.Find(killerID).NickName : "Zombie";
-                    subscriber.Notify(this, GameEvents.PlayerDeadForScore, new StringEventArgs(new List<string> { playerPhotonView.owner.NickName, str }));
+                    subscriber.Notify(this, GameEvents.PlayerDead, new StringEventArgs(new List<string> { playerPhotonView.owner.NickName, str }));
                 }
             }
             else

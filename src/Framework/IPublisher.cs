@@ -1,0 +1,7 @@
+namespace com.jalnevo.framework
+{
+    interface IPublisher
+    {
+        void AddSubscriber(ISubscriber subscriber);
+    }
+}

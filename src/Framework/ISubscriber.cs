@@ -1,0 +1,9 @@
+using System;
+
+namespace com.jalnevo.framework
+{
+    interface ISubscriber
+    {
+        void Notify(object sender, GameEvents gameEvent, EventArgs eventArg);
+    }
+}
