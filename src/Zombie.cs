@@ -10,8 +10,8 @@ namespace com.jalnevo.zombieiomadness
     /// </summary>
     class Zombie : Photon.MonoBehaviour, IDamageable, IPublisher
     {
-        public float Speed = 2.5f;
-        public float TouchDamage = 10f;
+        public float Speed = 1.5f;
+        public float TouchDamage = 5f;
         public int BatteryPower = 20;//int, because ItemScript unboxes its data as int
 
         private HealthController healthController;

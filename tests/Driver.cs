@@ -23,13 +23,26 @@ namespace Tests
             Session.Start();
         }
 
-        /// <summary>A player named Ada who has pressed Play and waited for the match.</summary>
-        public static Driver InGame()
+        /// <summary>A player named Ada who has pressed Play and waited for the match, with that many zombies left.</summary>
+        public static Driver InGame(int zombies = 20)
         {
             Driver driver = new Driver();
             driver.Do("type NicknameInputField Ada", "click PlayButton", "wait 1");
+            foreach (Zombie zombie in Object.FindObjectsOfType<Zombie>().Skip(zombies)) Object.Destroy(zombie.gameObject);
+            Engine.Step();
             return driver;
         }
+
+        /// <summary>A zombie that stands still at that offset from the player.</summary>
+        public static Zombie StillZombie(int index, Vector3 offset)
+        {
+            Zombie zombie = Object.FindObjectsOfType<Zombie>()[index];
+            zombie.Speed = 0f;
+            zombie.transform.position = Player.transform.position + offset;
+            return zombie;
+        }
+
+        public static int Health(Component body) { return (int)body.GetComponent<HealthController>().CurrentHealth; }
 
         public string Do(params string[] commands)
         {
