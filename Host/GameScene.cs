@@ -55,6 +55,7 @@ namespace Host
             view.LightningButton = Button<Button>("LightningButton", control.transform);
             view.LightningButtonText = Make<Text>("LightningButtonText", view.LightningButton.transform);
             view.LightningIndicator = Make<Image>("LightningIndicator", view.LightningButton.transform);
+            view.LightningIndicator.sprite = new Sprite("LightningIndicator");
             view.LightningIndicator.gameObject.AddComponent<LightningPowerController>();
             view.PlayerSpeed = Skill("PlayerSpeed", control.transform);
             view.LigthningRange = Skill("LigthningRange", control.transform);

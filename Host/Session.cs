@@ -76,6 +76,11 @@ namespace Host
             {
                 output.WriteLine(e.Message);
             }
+            catch (Exception e)
+            {
+                // The game's own fault, logged as the player logs it; the run goes on.
+                UnityEngine.Debug.LogException(e);
+            }
         }
 
         class HostException : Exception

@@ -1,15 +1,10 @@
 // Stands in for the Google Mobile Ads Unity plugin's InterstitialAd: every request fills by the next frame.
-using System;
-using UnityEngine;
-
 namespace GoogleMobileAds.Api
 {
     public class InterstitialAd
     {
         private readonly string adUnitId;
-        private bool loaded;
-
-        public event EventHandler<EventArgs> OnAdLoaded;
+        private readonly AdSlot slot = new AdSlot();
 
         public InterstitialAd(string adUnitId)
         {
@@ -18,28 +13,17 @@ namespace GoogleMobileAds.Api
 
         public void LoadAd(AdRequest request)
         {
-            // The network answers asynchronously, so the ad is ready only from the next frame.
-            Engine.Post(() =>
-            {
-                loaded = true;
-                OnAdLoaded?.Invoke(this, EventArgs.Empty);
-            });
+            slot.Load(adUnitId, null);
         }
 
         public bool IsLoaded()
         {
-            return loaded;
+            return slot.Loaded;
         }
 
         public void Show()
         {
-            // As in the plugin, an ad that has not loaded is not shown, and a shown ad is used up.
-            if (!loaded)
-            {
-                return;
-            }
-            loaded = false;
-            Debug.Log("Interstitial ad shown: " + adUnitId);
+            slot.Show("Interstitial");
         }
     }
 }

@@ -8,8 +8,7 @@ namespace GoogleMobileAds.Api
     {
         private static RewardBasedVideoAd instance = new RewardBasedVideoAd();
 
-        private string adUnitId;
-        private bool loaded;
+        private readonly AdSlot slot = new AdSlot();
         private bool shown;
 
         public event EventHandler<EventArgs> OnAdLoaded;
@@ -34,29 +33,21 @@ namespace GoogleMobileAds.Api
 
         public void LoadAd(AdRequest request, string adUnitId)
         {
-            this.adUnitId = adUnitId;
-            // The network answers asynchronously, so the ad is ready only from the next frame.
-            Engine.Post(() =>
-            {
-                loaded = true;
-                OnAdLoaded?.Invoke(this, EventArgs.Empty);
-            });
+            slot.Load(adUnitId, () => OnAdLoaded?.Invoke(this, EventArgs.Empty));
         }
 
         public bool IsLoaded()
         {
-            return loaded;
+            return slot.Loaded;
         }
 
         public void Show()
         {
-            if (!loaded)
+            if (!slot.Show("Rewarded video"))
             {
                 return;
             }
-            loaded = false;
             shown = true;
-            Debug.Log("Rewarded video ad shown: " + adUnitId);
             // Nobody skips it here, so the video plays through and pays out. The amount is set per
             // ad unit in the AdMob console; with no console, every unit pays one.
             Engine.Post(() => OnAdRewarded?.Invoke(this, new Reward { Type = "Reward", Amount = 1 }));

@@ -342,7 +342,8 @@ namespace UnityEngine.SceneManagement
 
         internal static void OnLoaded(string name)
         {
-            if (sceneLoaded != null) sceneLoaded(new Scene { name = name }, LoadSceneMode.Single);
+            try { if (sceneLoaded != null) sceneLoaded(new Scene { name = name }, LoadSceneMode.Single); }
+            catch (Exception e) { Debug.LogException(e); }
         }
     }
 }

@@ -167,7 +167,15 @@ namespace UnityEngine
         // Runs to the next yield and notes when to resume: the next frame, or after simulated seconds.
         internal void Advance()
         {
-            if (!routine.MoveNext())
+            bool more;
+            try { more = routine.MoveNext(); }
+            catch (Exception e)
+            {
+                // As in Unity, a failing coroutine is logged and ends; the frame goes on.
+                Debug.LogException(e);
+                more = false;
+            }
+            if (!more)
             {
                 owner.coroutines.Remove(this);
                 return;
