@@ -15,7 +15,6 @@ public static class PhotonNetwork
     public static bool autoJoinLobby = true;
     public static bool automaticallySyncScene;
     public static float BackgroundTimeout;
-    public static string gameVersion { get; private set; }
     public static bool connected { get; private set; }
     public static Room room { get; private set; }
     public static PhotonPlayer player { get; private set; } = new PhotonPlayer(1, true);
@@ -58,7 +57,6 @@ public static class PhotonNetwork
 
     public static bool ConnectUsingSettings(string version)
     {
-        gameVersion = version;
         connected = true;
         Callback("OnConnectedToPhoton");
         Callback("OnConnectedToMaster");
@@ -75,7 +73,7 @@ public static class PhotonNetwork
 
     public static bool JoinRandomRoom()
     {
-        Room open = rooms.Values.FirstOrDefault(r => r.IsOpen && r.PlayerCount < r.MaxPlayers);
+        Room open = rooms.Values.FirstOrDefault(r => r.PlayerCount < r.MaxPlayers);
         if (open == null) Callback("OnPhotonRandomJoinFailed", new object[] { new object[] { (short)32760, "No match found" } });
         else Join(open);
         return true;

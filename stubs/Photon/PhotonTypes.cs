@@ -19,13 +19,9 @@ namespace Photon
         public virtual void OnConnectedToMaster() { }
         public virtual void OnFailedToConnectToPhoton(DisconnectCause cause) { }
         public virtual void OnConnectionFail(DisconnectCause cause) { }
-        public virtual void OnDisconnectedFromPhoton() { }
         public virtual void OnJoinedRoom() { }
         public virtual void OnLeftRoom() { }
         public virtual void OnPhotonRandomJoinFailed(object[] codeAndMsg) { }
-        public virtual void OnPhotonCreateRoomFailed(object[] codeAndMsg) { }
-        public virtual void OnPhotonJoinRoomFailed(object[] codeAndMsg) { }
-        public virtual void OnPhotonPlayerConnected(PhotonPlayer newPlayer) { }
         public virtual void OnPhotonPlayerDisconnected(PhotonPlayer otherPlayer) { }
     }
 }
@@ -38,9 +34,9 @@ namespace ExitGames.Client.Photon
 [AttributeUsage(AttributeTargets.Method)]
 public sealed class PunRPC : Attribute { }
 
-public enum PhotonTargets { All, Others, MasterClient, AllBuffered, OthersBuffered, AllViaServer, AllBufferedViaServer }
+public enum PhotonTargets { All, AllViaServer, AllBufferedViaServer }
 
-public enum PhotonLogLevel { ErrorsOnly, Informational, Full }
+public enum PhotonLogLevel { ErrorsOnly }
 
 public enum DisconnectCause
 {
@@ -52,7 +48,6 @@ public enum DisconnectCause
 public class RoomOptions
 {
     public byte MaxPlayers;
-    public bool IsOpen = true;
 }
 
 public class TypedLobby { }
@@ -71,7 +66,6 @@ public class Room
 
     public string Name { get; private set; }
     public byte MaxPlayers { get; private set; }
-    public bool IsOpen = true;
     public int PlayerCount { get { return players.Count; } }
 }
 
@@ -89,7 +83,6 @@ public class PhotonPlayer
     public int ID { get; private set; }
     public bool IsLocal { get; private set; }
     public string NickName { get; set; }
-    public bool IsMasterClient { get { return PhotonNetwork.masterClient == this; } }
 
     public static PhotonPlayer Find(int ID) { return PhotonNetwork.FindPlayer(ID); }
 
@@ -122,11 +115,9 @@ public class PhotonView : Photon.MonoBehaviour
 
     public static PhotonView Find(int viewID) { return PhotonNetwork.FindView(viewID); }
 
-    /// <summary>This client is every target, so the method runs here at once (Others skip it).</summary>
+    /// <summary>This client is every target, so the method runs here at once.</summary>
     public void RPC(string methodName, PhotonTargets target, params object[] parameters)
     {
-        if (target == PhotonTargets.Others || target == PhotonTargets.OthersBuffered) return;
-        if (target == PhotonTargets.MasterClient && !PhotonNetwork.isMasterClient) return;
         foreach (UnityEngine.MonoBehaviour component in GetComponents<UnityEngine.MonoBehaviour>())
         {
             for (Type t = component.GetType(); t != null; t = t.BaseType)
@@ -147,12 +138,8 @@ public class PhotonStream
     readonly Queue<object> data = new Queue<object>();
     public PhotonStream(bool write) { isWriting = write; }
     public bool isWriting { get; private set; }
-    public bool isReading { get { return !isWriting; } }
     public void SendNext(object obj) { data.Enqueue(obj); }
     public object ReceiveNext() { return data.Dequeue(); }
 }
 
-public struct PhotonMessageInfo
-{
-    public PhotonPlayer sender;
-}
+public struct PhotonMessageInfo { }

@@ -324,7 +324,7 @@ namespace UnityEngine.SceneManagement
 
     public enum LoadSceneMode { Single, Additive }
 
-    public class AsyncOperation { public bool isDone { get; internal set; } }
+    public class AsyncOperation { }
 
     public static class SceneManager
     {
@@ -335,8 +335,6 @@ namespace UnityEngine.SceneManagement
             Engine.LoadScene(sceneName);
             return new AsyncOperation();
         }
-
-        public static void LoadScene(string sceneName) { Engine.LoadScene(sceneName); }
 
         public static Scene GetActiveScene() { return new Scene { name = Engine.ActiveScene }; }
 

@@ -24,7 +24,6 @@ namespace UnityEngine
         public override int GetHashCode() { return base.GetHashCode(); }
 
         public static void Destroy(Object obj) { Engine.QueueDestroy(obj); }
-        public static void Destroy(Object obj, float t) { Engine.QueueDestroy(obj); }
         public static void DontDestroyOnLoad(Object obj)
         {
             GameObject go = obj as GameObject ?? (obj as Component).gameObject;
@@ -95,7 +94,6 @@ namespace UnityEngine
 
         public T GetComponent<T>() { return components.OfType<T>().FirstOrDefault(); }
         public T[] GetComponents<T>() { return components.OfType<T>().ToArray(); }
-        public T GetComponentInChildren<T>() { return GetComponentsInChildren<T>(false).FirstOrDefault(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
             IEnumerable<T> own = includeInactive || activeInHierarchy ? components.OfType<T>() : Enumerable.Empty<T>();
@@ -109,7 +107,6 @@ namespace UnityEngine
         {
             return Engine.Live.Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
         }
-        public static GameObject Find(string name) { return Engine.Live.FirstOrDefault(g => g.name == name && g.activeInHierarchy); }
     }
 
     public class Component : Object
@@ -121,13 +118,11 @@ namespace UnityEngine
         public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
         public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
-        public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
     }
 
     public class Behaviour : Component
     {
         public bool enabled = true;
-        public bool isActiveAndEnabled { get { return enabled && gameObject.activeInHierarchy; } }
     }
 
     public class MonoBehaviour : Behaviour
@@ -152,7 +147,6 @@ namespace UnityEngine
 
         public void StopCoroutine(IEnumerator routine) { coroutines.RemoveAll(c => c.routine == routine); }
         public void StopCoroutine(string methodName) { coroutines.RemoveAll(c => c.methodName == methodName); }
-        public void StopCoroutine(Coroutine coroutine) { coroutines.Remove(coroutine); }
         public void StopAllCoroutines() { coroutines.Clear(); }
     }
 
@@ -199,7 +193,7 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class SerializeField : Attribute { }
 
-    public sealed class Transform : Component, IEnumerable
+    public sealed class Transform : Component
     {
         Transform parentTransform;
         internal readonly List<Transform> children = new List<Transform>();
@@ -239,13 +233,8 @@ namespace UnityEngine
         }
 
         public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
-        public int childCount { get { return children.Count; } }
-        public Transform GetChild(int index) { return children[index]; }
-        public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
         public Vector3 forward { get { return rotation * Vector3.forward; } }
         public Vector3 right { get { return rotation * Vector3.right; } }
-        public Vector3 up { get { return rotation * Vector3.up; } }
         public void Rotate(float x, float y, float z) { localRotation = localRotation * Quaternion.Euler(x, y, z); }
-        public void LookAt(Vector3 target) { rotation = Quaternion.LookRotation(target - position); }
     }
 }

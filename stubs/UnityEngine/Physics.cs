@@ -9,7 +9,6 @@ namespace UnityEngine
         public Vector3 velocity;
         public bool isKinematic;
         public Vector3 position { get { return transform.position; } set { transform.position = value; } }
-        public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
     }
 
     public class Collider : Component
