@@ -206,8 +206,7 @@ namespace UnityEngine
 
         static IEnumerable<Behaviour> Running()
         {
-            return Live.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<Behaviour>()
-                .Where(b => b.enabled && b.awoken && !b.destroyed).ToList();
+            return Object.FindObjectsOfType<Behaviour>().Where(b => b.enabled && b.awoken && !b.destroyed).ToList();
         }
 
         /// <summary>Sends a message to every live component, as the player does for app events.</summary>

@@ -30,7 +30,6 @@ namespace UnityEngine
             go.transform.root.gameObject.keptOnLoad = true;
         }
 
-        public static T Instantiate<T>(T original) where T : Object { return Engine.Instantiate(original, null); }
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
             return Engine.Instantiate(original, go => { go.transform.position = position; go.transform.rotation = rotation; });

@@ -71,12 +71,12 @@ namespace UnityEngine
 
         static List<Collider> Active()
         {
-            return Engine.Live.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Collider>()).Where(c => c.enabled).ToList();
+            return Object.FindObjectsOfType<Collider>().Where(c => c.enabled).ToList();
         }
 
         internal static void Step()
         {
-            foreach (Rigidbody body in Engine.Live.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Rigidbody>()).ToList())
+            foreach (Rigidbody body in Object.FindObjectsOfType<Rigidbody>())
                 if (!body.isKinematic) body.position += body.velocity * Time.fixedDeltaTime;
 
             List<Collider> colliders = Active();
