@@ -47,7 +47,8 @@ namespace com.jalnevo.zombieiomadness
 
         void Start()
         {
-            coro = Arttir(); StartCoroutine(coro);
+            coro = Arttir();
+            StartCoroutine(coro);
         }
 
         void PlayButtonClickHandler()
