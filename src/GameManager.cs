@@ -231,7 +231,7 @@ namespace com.jalnevo.zombieiomadness
 
         private void Update()
         {
-            if (Input.GetKey(KeyCode.Escape))
+            if (Input.GetKeyDown(KeyCode.Escape))
             {
                 if (SceneManager.GetActiveScene().name == GameProperties.GameSceneName)
                 {
@@ -411,6 +411,8 @@ namespace com.jalnevo.zombieiomadness
         /// </summary>
         private void CheckRoomEntry()
         {
+            // The launcher's view is gone in the game scene, where a timeout also lands here.
+            if (launcherSceneViewController == null) return;
             launcherSceneViewController.PlayButton.interactable = !string.IsNullOrEmpty(PlayerNickname);
         }
 
@@ -532,6 +534,9 @@ namespace com.jalnevo.zombieiomadness
 
         public override void OnFailedToConnectToPhoton(DisconnectCause cause)
         {          
+            // Any failed connect turns Play back on, so the player can try again.
+            isPlayButtonClicked = false;
+            CheckRoomEntry();
             switch (cause)
             {
                 case DisconnectCause.DisconnectByServerUserLimit:
@@ -563,7 +568,6 @@ namespace com.jalnevo.zombieiomadness
                     break;
                 case DisconnectCause.DisconnectByClientTimeout:
                     Debug.Log("DisconnectByClientTimeout");
-                    CheckRoomEntry();
                     break;
                 case DisconnectCause.InternalReceiveException:
                     Debug.Log("InternalReceiveException");

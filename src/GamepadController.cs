@@ -44,12 +44,15 @@ namespace com.jalnevo.zombieiomadness
                     }
 
                     // Atan2(x, -y) turns the right stick into a yaw angle, so up faces 0 degrees
-                    // and right faces 90. A centered stick also gives 0 and sends a rotation
-                    // anyway.
+                    // and right faces 90. A centered stick sends no rotation, so the heading
+                    // holds.
                     Quaternion rightFinalDirection = Quaternion.Euler(new Vector3(   0,Mathf.Atan2(  Input.GetAxis("Samsung_Horizontal_Right"), -Input.GetAxis("Samsung_Vertical_Right"))* Mathf.Rad2Deg    , 0));
-                    foreach (var subscriber in subscribers)
+                    if (Input.GetAxis("Samsung_Horizontal_Right") != 0f || Input.GetAxis("Samsung_Vertical_Right") != 0f)
                     {
-                        subscriber.Notify(this, GameEvents.RotationChanged, new QuaternionEventArg(rightFinalDirection));
+                        foreach (var subscriber in subscribers)
+                        {
+                            subscriber.Notify(this, GameEvents.RotationChanged, new QuaternionEventArg(rightFinalDirection));
+                        }
                     }
 
                     // The stop event is sent on every frame the button is not held, so subscribers

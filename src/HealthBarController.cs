@@ -33,10 +33,10 @@ namespace com.jalnevo.zombieiomadness
                 nextFrame = 0;
             }
             // Only the owning client broadcasts, and only on a change, so each change costs one
-            // RPC to every client.
+            // RPC to every client. It is buffered so that players who join later get the frame.
             if (nextFrame != currentFrame && pv.isMine)
             {
-                pv.RPC("SetFrame", PhotonTargets.All, nextFrame);
+                pv.RPC("SetFrame", PhotonTargets.AllBuffered, nextFrame);
             }
 
             return;

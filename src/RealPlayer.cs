@@ -53,14 +53,15 @@ namespace com.jalnevo.zombieiomadness
                 // range of 7.5 give factor 1.5.
                 float factor = value / GameProperties.LightningDamageRangeStartValue;
 
-                // The RPC runs on all clients so that every copy shows the same lightning size.
-                // The local range field is set only here, on the caller.
+                // The RPC runs on all clients so that every copy shows the same lightning size
+                // and damages with the same range.
                 playerPhotonView.RPC("ChangeLightningEffectScale", PhotonTargets.AllViaServer, factor);
             }
         }
         [PunRPC]
         private void ChangeLightningEffectScale(float factor)
         {
+            lightningDamageRange = factor * GameProperties.LightningDamageRangeStartValue;
             // Z stays at 1 so only the two sprite axes scale.
             LightningEffect.transform.localScale = new Vector3(lightningEffectScaleStartValue.x * factor, lightningEffectScaleStartValue.y * factor, 1f);
         }
@@ -293,7 +294,6 @@ namespace com.jalnevo.zombieiomadness
             // A deactivated player is forced to stop shooting exactly once.
             if (IsDeactivated)
             {
-                flag = true;
                 shootState = false;
             }
 
@@ -332,12 +332,12 @@ namespace com.jalnevo.zombieiomadness
                     Destroy(shooterID);
 
                     if (shooterID != -1)
-                        PhotonPlayer.Find(shooterID).AddScore(200);
+                        PhotonPlayer.Find(shooterID)?.AddScore(200);
                 }
                 else
                 {
                     if (shooterID != -1)
-                        PhotonPlayer.Find(shooterID).AddScore(10);
+                        PhotonPlayer.Find(shooterID)?.AddScore(10);
                 }
             }
         }
@@ -378,7 +378,7 @@ namespace com.jalnevo.zombieiomadness
             {
                 foreach (ISubscriber subscriber in subscribers)
                 {
-                    string str = killerID != -1 ? PhotonPlayer.Find(killerID).NickName : "Zombie";
+                    string str = killerID != -1 ? PhotonPlayer.Find(killerID)?.NickName ?? string.Empty : "Zombie";
                     subscriber.Notify(this, GameEvents.PlayerDead, new StringEventArgs(new List<string> { playerPhotonView.owner.NickName, str }));
                 }
             }
@@ -386,7 +386,7 @@ namespace com.jalnevo.zombieiomadness
             {
                 foreach (ISubscriber subscriber in subscribers)
                 {
-                    string str = killerID != -1 ? PhotonPlayer.Find(killerID).NickName : "Zombie";
+                    string str = killerID != -1 ? PhotonPlayer.Find(killerID)?.NickName ?? string.Empty : "Zombie";
                     subscriber.Notify(this, GameEvents.LocalPlayerDead, new StringEventArg(str));
                 }
             }

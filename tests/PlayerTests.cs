@@ -72,6 +72,20 @@ namespace Tests
             driver.Do("key JoystickButton0", "wait 0.1");
             Assert.True(Driver.Player.LightningEffect.activeSelf);
             Assert.StartsWith("off", driver.Shown("LightningButton"));
+
+            driver.Do("axis Samsung_Horizontal_Right 1", "wait 1", "axis Samsung_Horizontal_Right 0", "wait 1");
+            Assert.InRange(Driver.Player.PlayerRotationObject.forward.x, 0.99f, 1.01f);
+
+            ShootStops stops = Driver.Player.gameObject.AddComponent<ShootStops>();
+            Driver.Player.TakeDamage(1000, -1);
+            driver.Do("wait 1");
+            Assert.Equal(1, stops.Count);
+        }
+
+        class ShootStops : MonoBehaviour
+        {
+            public int Count;
+            [PunRPC] void ShootStop() { Count++; }
         }
 
         [Fact]

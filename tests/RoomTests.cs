@@ -39,6 +39,9 @@ namespace Tests
             string output = driver.Do("type NicknameInputField Ada", "click PlayButton", "click PlayButton");
 
             Assert.Contains("PlayButton is off", output);
+
+            Driver.Manager.OnFailedToConnectToPhoton(DisconnectCause.ExceptionOnConnect);
+            Assert.StartsWith("on", driver.Shown("PlayButton"));
         }
 
         [Fact]

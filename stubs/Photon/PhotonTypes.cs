@@ -34,7 +34,7 @@ namespace ExitGames.Client.Photon
 [AttributeUsage(AttributeTargets.Method)]
 public sealed class PunRPC : Attribute { }
 
-public enum PhotonTargets { All, AllViaServer, AllBufferedViaServer }
+public enum PhotonTargets { All, AllBuffered, AllViaServer, AllBufferedViaServer }
 
 public enum PhotonLogLevel { ErrorsOnly }
 
