@@ -192,27 +192,27 @@ namespace com.jalnevo.zombieiomadness
             }
         }
 
-        public void TempFuncForRealPlayer(RealPlayer realPlayer) 
+        public void RegisterRealPlayer(RealPlayer realPlayer) 
         {
             realPlayer.AddSubscriber(playerController);
         }
 
-        public void TempFuncForDeadSplash(Zombie zombie)
+        public void RegisterForDeadSplash(Zombie zombie)
         {
             zombie.AddSubscriber(deadSplashController);
         }
 
-        public void TempFuncForDeadSplash(RealPlayer realPlayer)
+        public void RegisterForDeadSplash(RealPlayer realPlayer)
         {
             realPlayer.AddSubscriber(deadSplashController);
         }
 
-        public void TempFuncForBattery(ItemScript item)
+        public void RegisterBattery(ItemScript item)
         {
             item.AddSubscriber(gameSceneViewController);
         }
 
-        public void TempFuncForSkillItem(SkillItemScript skillItem)
+        public void RegisterSkillItem(SkillItemScript skillItem)
         {
             skillItem.AddSubscriber(skillPointController);
         }

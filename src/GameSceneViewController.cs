@@ -221,7 +221,7 @@ namespace com.jalnevo.zombieiomadness
             return false;
         }
 
-        private bool MyFunc(ButtonExtended button)
+        private bool UpgradeSkillButton(ButtonExtended button)
         {
             if (CheckSkillPoint(button.Counter < counterLimit))
             {
@@ -236,7 +236,7 @@ namespace com.jalnevo.zombieiomadness
 
         private void SkillButtonClickHandler(ButtonExtended button)
         {
-            if(!MyFunc(button))
+            if(!UpgradeSkillButton(button))
             {
                 return;
             }
@@ -306,11 +306,11 @@ namespace com.jalnevo.zombieiomadness
             {
                 flag = true;
                 LightningButton.image.fillAmount = 0;
-                StartCoroutine(Veli());
+                StartCoroutine(RefillLightningCooldown());
             }
         }
 
-        IEnumerator Veli()
+        IEnumerator RefillLightningCooldown()
         {
             while (LightningButton.image.fillAmount < 1)
             {

@@ -26,7 +26,7 @@ namespace com.jalnevo.zombieiomadness
 		{
 			// Registers with the manager before any pickup can fire, so subscribers exist on the
 			// first trigger.
-			GameManager.Instance.TempFuncForBattery(this);
+			GameManager.Instance.RegisterBattery(this);
 
 			// Expects the spawner to pass the power value as the first instantiation data element.
 			power = (int)itemPhotonView.instantiationData[0];

@@ -151,8 +151,8 @@ namespace com.jalnevo.zombieiomadness
             // SetSpriteImage.Set turns negative values into 0.
             SetSpriteImage.Set((int)playerPhotonView.instantiationData[0]);
 
-            GameManager.Instance.TempFuncForRealPlayer(this);
-            GameManager.Instance.TempFuncForDeadSplash(this);
+            GameManager.Instance.RegisterRealPlayer(this);
+            GameManager.Instance.RegisterForDeadSplash(this);
 
             NicknameTextMesh.text = playerPhotonView.owner.NickName;
 
@@ -367,7 +367,6 @@ namespace com.jalnevo.zombieiomadness
                 }
             }
 
-            //Temp solution
             foreach (ISubscriber subscriber in subscribers)
             {
                 subscriber.Notify(this, GameEvents.PlayerDeadForSplash, new Vector3EventArg(transform.position));

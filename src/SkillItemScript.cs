@@ -15,12 +15,10 @@ namespace com.jalnevo.zombieiomadness
         }
         private void Start()
         {
-            //Temp solution
-            GameManager.Instance.TempFuncForSkillItem(this);
+            GameManager.Instance.RegisterSkillItem(this);
         }
 
         private List<ISubscriber> subscribers = new List<ISubscriber>();
-        //Temp solution
         public void AddSubscriber(ISubscriber subscriber)
         {
             subscribers.Add(subscriber);

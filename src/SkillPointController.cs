@@ -64,7 +64,6 @@ namespace com.jalnevo.zombieiomadness
                 }
             }
         }
-        //Temp solution
         public void Notify(object sender, GameEvents gameEvent, EventArgs eventArg)
         {
             switch (gameEvent)

@@ -34,7 +34,7 @@ namespace com.jalnevo.zombieiomadness
 
         private void Start()
         {
-            GameManager.Instance.TempFuncForDeadSplash(this);
+            GameManager.Instance.RegisterForDeadSplash(this);
 
             // Set here rather than in Awake, so the health bar has woken before its first frame
             // is computed. Maximum first, since the bar divides by it.
