@@ -146,9 +146,9 @@ namespace com.jalnevo.zombieiomadness
         /// Scene controllers register from their own Awake, which runs before sceneLoaded fires.
         /// The references used here are therefore already the new scene's instances.
         /// </summary>
-        private void SceneManager_sceneLoaded(Scene arg0, LoadSceneMode arg1)
+        private void SceneManager_sceneLoaded(Scene scene, LoadSceneMode mode)
         {
-            currentScene = arg0.name;
+            currentScene = scene.name;
             if (currentScene == GameProperties.LauncherSceneName)
             {
                 // Only a stored name that is not empty is applied. Otherwise the field stays blank

@@ -69,7 +69,7 @@ namespace com.jalnevo.zombieiomadness
         private List<ISubscriber> subscribers = new List<ISubscriber>();
         private GameEvents gameEvent;
         private int lightningPower;
-        private bool flag; // Coldown için....
+        private bool isLightningCoolingDown;
 
         public string prevVictimName = string.Empty;
 
@@ -87,13 +87,13 @@ namespace com.jalnevo.zombieiomadness
             set
             {                
                 spendSkillPoint = value;
-                int currentRankZeroOrFiveOrTenOrFifteenOrSixteen = spendSkillPoint / GameProperties.SkillTypeCount;
-                if (currentRankZeroOrFiveOrTenOrFifteenOrSixteen != prevRank)
+                int currentRank = spendSkillPoint / GameProperties.SkillTypeCount;
+                if (currentRank != prevRank)
                 {
-                    prevRank = currentRankZeroOrFiveOrTenOrFifteenOrSixteen;
+                    prevRank = currentRank;
                     foreach (var subscriber in subscribers)
                     {
-                        subscriber.Notify(this, GameEvents.RankChanged, new IntegerEventArgs(currentRankZeroOrFiveOrTenOrFifteenOrSixteen));
+                        subscriber.Notify(this, GameEvents.RankChanged, new IntegerEventArgs(currentRank));
                     }
                 }
                 foreach (var subscriber in subscribers)
@@ -120,7 +120,7 @@ namespace com.jalnevo.zombieiomadness
 
                 if (lightningPower >= 100)
                 {
-                    if (!flag)
+                    if (!isLightningCoolingDown)
                     {
                         LightningButton.interactable = true;
                     }
@@ -206,12 +206,12 @@ namespace com.jalnevo.zombieiomadness
         #region Private Player Methods
 
         /// <summary>
-        /// Spends one point only when the button-limit check b passes and points remain.
+        /// Spends one point only when the button-limit check hasRoom passes and points remain.
         /// SpendSkillPoint++ can therefore raise rank events.
         /// </summary>
-        private bool CheckSkillPoint(bool b)
+        private bool CheckSkillPoint(bool hasRoom)
         {
-            if (SkillPointController.TotalSkillPoint > 0 && b)
+            if (SkillPointController.TotalSkillPoint > 0 && hasRoom)
             {
                 SkillPointController.TotalSkillPoint--;
                 SkillPointText.text = SkillPointController.TotalSkillPoint.ToString();
@@ -304,7 +304,7 @@ namespace com.jalnevo.zombieiomadness
             // before the button is enabled again.
             if (LightningPower >= 100)
             {
-                flag = true;
+                isLightningCoolingDown = true;
                 LightningButton.image.fillAmount = 0;
                 StartCoroutine(RefillLightningCooldown());
             }
@@ -319,7 +319,7 @@ namespace com.jalnevo.zombieiomadness
                 yield return null;
             }
 
-            flag = false;
+            isLightningCoolingDown = false;
             LightningButton.interactable = true;
         }
 

@@ -66,9 +66,9 @@ namespace com.jalnevo.zombieiomadness
             }
         }
 
-        public void RewardedButtonInteractable(bool b)
+        public void RewardedButtonInteractable(bool interactable)
         {
-            RewardedVideoButton.interactable = b;
+            RewardedVideoButton.interactable = interactable;
         }
 
 
@@ -113,19 +113,19 @@ namespace com.jalnevo.zombieiomadness
             }
         }
 
-        void NicknameInputFieldValueChangedHandler(string arg0)
+        void NicknameInputFieldValueChangedHandler(string nickname)
         {
             foreach (var subs in subscribers)
             {
-                subs.Notify(this, GameEvents.NicknameInputFieldValueChanged, new StringEventArg(arg0));
+                subs.Notify(this, GameEvents.NicknameInputFieldValueChanged, new StringEventArg(nickname));
             }
         }
 
-        void RoomNameInputFieldValueChangedHandler(string arg0)
+        void RoomNameInputFieldValueChangedHandler(string roomName)
         {
             foreach (var subs in subscribers)
             {
-                subs.Notify(this, GameEvents.RoomNameInputFieldValueChanged, new StringEventArg(arg0));
+                subs.Notify(this, GameEvents.RoomNameInputFieldValueChanged, new StringEventArg(roomName));
             }
         }
     }

@@ -47,12 +47,12 @@ namespace com.jalnevo.zombieiomadness
 			}
 
 			// Each pooled bullet carries the owner's view ID so clients can tie it to this player.
-			object[] data2 = { player.GetComponent<PhotonView>().viewID };
+			object[] bulletData = { player.GetComponent<PhotonView>().viewID };
 			for (int i = 0; i < GameProperties.BulletPoolSize; i++)
 			{
 				// Instantiated by string name, so a prefab with exactly this name must sit in a
 				// Resources folder.
-				GameObject bullet = PhotonNetwork.Instantiate("Bullet Prefab", Vector3.zero, Quaternion.identity, 0, data2);
+				GameObject bullet = PhotonNetwork.Instantiate("Bullet Prefab", Vector3.zero, Quaternion.identity, 0, bulletData);
 			}
 		}
 

@@ -156,7 +156,7 @@ namespace com.jalnevo.zombieiomadness
 
             NicknameTextMesh.text = playerPhotonView.owner.NickName;
 
-            StartCoroutine(FlagPosOpen());
+            StartCoroutine(ReadyPositionSync());
         }
         private void Update()
         {
@@ -249,7 +249,7 @@ namespace com.jalnevo.zombieiomadness
 
             // Position sync waits 0.5 s after Start so that starting data is in place before
             // lerping.
-            if (flagPos)
+            if (isPositionSyncReady)
             {
                 // The owner follows its own buffered position, and remote copies follow the last
                 // received unbuffered position.
@@ -259,11 +259,11 @@ namespace com.jalnevo.zombieiomadness
                     playerRigidbody.position = Vector3.Lerp(playerRigidbody.position, unbufferedPosition, Time.fixedDeltaTime * lerpPositionTime);
             }
         }
-        private bool flagPos = false;//To determine is everything is ready to sync
-        private IEnumerator FlagPosOpen()
+        private bool isPositionSyncReady = false;//To determine is everything is ready to sync
+        private IEnumerator ReadyPositionSync()
         {
             yield return new WaitForSeconds(0.5f);
-            flagPos = true;
+            isPositionSyncReady = true;
         }
         //Write and read params
         public void OnPhotonSerializeView(PhotonStream stream, PhotonMessageInfo info)
@@ -287,7 +287,7 @@ namespace com.jalnevo.zombieiomadness
                 }
             }
         }
-        private bool flag = false;//To determine shoot state
+        private bool sentShootState = false;//Last shoot state sent
         //Take shoot state properly
         public void ShootController(bool shootState)
         {
@@ -297,16 +297,16 @@ namespace com.jalnevo.zombieiomadness
                 shootState = false;
             }
 
-            // flag remembers the last state sent, so RPCs go out only when the state changes and
-            // not every frame.
-            if (flag && !shootState)
+            // sentShootState remembers the last state sent, so RPCs go out only when the state
+            // changes and not every frame.
+            if (sentShootState && !shootState)
             {
-                flag = false;
+                sentShootState = false;
                 playerPhotonView.RPC("ShootStop", PhotonTargets.AllBufferedViaServer);
             }
-            else if (!flag && shootState)
+            else if (!sentShootState && shootState)
             {
-                flag = true;
+                sentShootState = true;
                 playerPhotonView.RPC("ShootStart", PhotonTargets.AllBufferedViaServer);
             }
         }
@@ -360,9 +360,9 @@ namespace com.jalnevo.zombieiomadness
                 int itemCount = Mathf.Min(playerSpendedSkillPoint, GameProperties.SkillPointSizePerSkill * GameProperties.SkillTypeCount);
                 for (int j = 0; j < itemCount; j++)
                 {
-                    Vector3 temp = new Vector3(transform.position.x + UnityEngine.Random.Range(-4f, 4f), transform.position.y, transform.position.z + UnityEngine.Random.Range(-4f, 4f));
+                    Vector3 scatteredPosition = new Vector3(transform.position.x + UnityEngine.Random.Range(-4f, 4f), transform.position.y, transform.position.z + UnityEngine.Random.Range(-4f, 4f));
                     // Drops land within 4 units of the body, clamped inside the arena.
-                    Vector3 spawnPosition = new Vector3(Mathf.Clamp(temp.x, -GameProperties.Area.x, GameProperties.Area.x), temp.y, Mathf.Clamp(temp.z, -GameProperties.Area.z, GameProperties.Area.z));
+                    Vector3 spawnPosition = new Vector3(Mathf.Clamp(scatteredPosition.x, -GameProperties.Area.x, GameProperties.Area.x), scatteredPosition.y, Mathf.Clamp(scatteredPosition.z, -GameProperties.Area.z, GameProperties.Area.z));
                     PhotonNetwork.InstantiateSceneObject("Skill Item Prefab", spawnPosition, Quaternion.identity, 0, null);
                 }
             }
@@ -377,16 +377,16 @@ namespace com.jalnevo.zombieiomadness
             {
                 foreach (ISubscriber subscriber in subscribers)
                 {
-                    string str = killerID != -1 ? PhotonPlayer.Find(killerID)?.NickName ?? string.Empty : "Zombie";
-                    subscriber.Notify(this, GameEvents.PlayerDead, new StringEventArgs(new List<string> { playerPhotonView.owner.NickName, str }));
+                    string killerName = killerID != -1 ? PhotonPlayer.Find(killerID)?.NickName ?? string.Empty : "Zombie";
+                    subscriber.Notify(this, GameEvents.PlayerDead, new StringEventArgs(new List<string> { playerPhotonView.owner.NickName, killerName }));
                 }
             }
             else
             {
                 foreach (ISubscriber subscriber in subscribers)
                 {
-                    string str = killerID != -1 ? PhotonPlayer.Find(killerID)?.NickName ?? string.Empty : "Zombie";
-                    subscriber.Notify(this, GameEvents.LocalPlayerDead, new StringEventArg(str));
+                    string killerName = killerID != -1 ? PhotonPlayer.Find(killerID)?.NickName ?? string.Empty : "Zombie";
+                    subscriber.Notify(this, GameEvents.LocalPlayerDead, new StringEventArg(killerName));
                 }
             }
 

@@ -14,27 +14,27 @@ namespace com.jalnevo.zombieiomadness
             if (timer == 0f)
             {
                 ScoreBoardText.text = string.Empty;
-                PhotonPlayer[] array = PhotonNetwork.playerList;
-                System.Array.Sort(array, delegate (PhotonPlayer a, PhotonPlayer b)
+                PhotonPlayer[] players = PhotonNetwork.playerList;
+                System.Array.Sort(players, delegate (PhotonPlayer a, PhotonPlayer b)
                 {
                     // Sorts ascending, then reverses so the highest score comes first.
                     return a.GetScore().CompareTo(b.GetScore());
                 });
-                System.Array.Reverse(array);
+                System.Array.Reverse(players);
 
-                for (int i = 0; i < array.Length; i++)
+                for (int i = 0; i < players.Length; i++)
                 {
-                    string str = string.Empty;
-                    string temp = string.Empty;
+                    string line = string.Empty;
+                    string padding = string.Empty;
                     // Ranks 1 to 9 get one leading space so they line up with two-digit ranks.
                     if (i < 9)
-                        temp = " ";
-                    if (array[i].IsLocal)
-                        str = "<b><color=#00ff00ff>" + temp + (i + 1).ToString() + "." + array[i].NickName + "</color></b>";
+                        padding = " ";
+                    if (players[i].IsLocal)
+                        line = "<b><color=#00ff00ff>" + padding + (i + 1).ToString() + "." + players[i].NickName + "</color></b>";
                     else
-                        str = "<b><color=white>" + temp + (i + 1).ToString() + "." + array[i].NickName + "</color></b>";
+                        line = "<b><color=white>" + padding + (i + 1).ToString() + "." + players[i].NickName + "</color></b>";
 
-                    ScoreBoardText.text += str + "\n";
+                    ScoreBoardText.text += line + "\n";
                 }
             }
             timer += Time.deltaTime;
