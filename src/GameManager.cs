@@ -169,7 +169,7 @@ namespace com.jalnevo.zombieiomadness
                     int percent = UnityEngine.Random.Range(0, 100);
                     if(percent>=50)
                     {
-                        SingletonMonoBehaviour<AdMobController>.Instance.Show_InterstitialAd();
+                        AdMobController.Instance.Show_InterstitialAd();
                      }
                     
                 }
@@ -220,8 +220,8 @@ namespace com.jalnevo.zombieiomadness
         private void Awake()
         {
             onesignalController = gameObject.AddComponent<OneSignalController>();
-            SingletonMonoBehaviour<AdMobController>.Instance.AddSubscriber(this);
-            SingletonMonoBehaviour<AdMobController>.Instance.Initialize();
+            AdMobController.Instance.AddSubscriber(this);
+            AdMobController.Instance.Initialize();
         }
 
         void Start()
@@ -356,7 +356,7 @@ namespace com.jalnevo.zombieiomadness
                 // loaded.
                 case GameEvents.RewardedVideoButtonClicked:  // AdMobi ile ilgili
                     AdMobRewardedLoaded = false;
-                    SingletonMonoBehaviour<AdMobController>.Instance.Show_RewardBasedVideoAd();
+                    AdMobController.Instance.Show_RewardBasedVideoAd();
                     break;
 
                 case GameEvents.NicknameInputFieldValueChanged:
@@ -460,7 +460,7 @@ namespace com.jalnevo.zombieiomadness
             }
             else if (Savior)
             {
-                PhotonNetwork.ReJoinRoom(SingletonPunBehaviour<GameManager>.Instance.RoomName);
+                PhotonNetwork.ReJoinRoom(RoomName);
             }
         }
 

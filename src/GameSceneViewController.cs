@@ -149,7 +149,7 @@ namespace com.jalnevo.zombieiomadness
 
         private void Awake()
         {
-            SingletonPunBehaviour<GameManager>.Instance.SetController(this);
+            GameManager.Instance.SetController(this);
             KillerBoardText.text = string.Empty;
         }
 
@@ -413,7 +413,7 @@ namespace com.jalnevo.zombieiomadness
                 PhotonNetwork.SetMasterClient(PhotonNetwork.masterClient.GetNext());
             }
 
-            SingletonPunBehaviour<GameManager>.Instance.Savior = true;
+            GameManager.Instance.Savior = true;
             foreach (var subscriber in subscribers)
             {
                 subscriber.Notify(this, GameEvents.RewardedVideoButtonClicked, EventArgs.Empty);
@@ -422,7 +422,7 @@ namespace com.jalnevo.zombieiomadness
 
         void ReturnLauncherButtonHandler()
         {
-            SingletonPunBehaviour<GameManager>.Instance.SaviorPanel = false;
+            GameManager.Instance.SaviorPanel = false;
             PhotonNetwork.LeaveRoom();
         }
 

@@ -24,7 +24,7 @@ namespace com.jalnevo.zombieiomadness
 
         void Awake()
         {
-            SingletonPunBehaviour<GameManager>.Instance.SetController(this);
+            GameManager.Instance.SetController(this);
         }
 
         private void Update()

@@ -52,7 +52,7 @@ namespace com.jalnevo.zombieiomadness
 			{
 				// Instantiated by string name, so a prefab with exactly this name must sit in a
 				// Resources folder.
-				GameObject bullet = PhotonNetwork.Instantiate("Bullet Prefab", Vector3.zero, Quaternion.identity, 0, bulletData);
+				PhotonNetwork.Instantiate("Bullet Prefab", Vector3.zero, Quaternion.identity, 0, bulletData);
 			}
 		}
 

@@ -140,9 +140,8 @@ namespace com.jalnevo.zombieiomadness
             // Only the owner sets starting health. Other copies get health reset on reactivation.
             if (playerPhotonView.isMine)
             {
-                float val = GameProperties.HealthPlayerStartValue;
-                HealthController.CurrentHealth = val;
-                HealthController.MaximumHealth = val;
+                HealthController.CurrentHealth = GameProperties.HealthPlayerStartValue;
+                HealthController.MaximumHealth = GameProperties.HealthPlayerStartValue;
             }
         }
         private void Start()

@@ -8,7 +8,7 @@ namespace com.jalnevo.zombieiomadness
         void Start()
         {
             // Spawns a networked test object for the local player.
-            GameObject newTestObj = PhotonNetwork.Instantiate("TestObject", Vector3.zero, Quaternion.identity, 0);
+            PhotonNetwork.Instantiate("TestObject", Vector3.zero, Quaternion.identity, 0);
         }
 
         public void Click()
