@@ -123,7 +123,7 @@ namespace com.jalnevo.zombieiomadness
         {
             SceneManager.sceneLoaded += SceneManager_sceneLoaded;
             SetResolution();
-            PhotonNetwork.logLevel = PhotonLogLevel.ErrorsOnly;
+            PhotonNetwork.logLevel = GameProperties.LogLevel;
             PhotonNetwork.autoJoinLobby = false;
             PhotonNetwork.automaticallySyncScene = true;
             PhotonNetwork.BackgroundTimeout = 0;

@@ -47,7 +47,7 @@ namespace com.jalnevo.zombieiomadness
 
         #region Control
 
-        private int counterLimit = 6;
+        private int counterLimit = GameProperties.SkillPointSizePerSkill;
         private int prevRank;
         int spendSkillPoint;
 
